@@ -1,0 +1,6 @@
+/// <summary>
+/// Data table of CharacterData rows.
+/// </summary>
+public class CharacterDB : GameData<CharacterDB, CharacterData>
+{
+}

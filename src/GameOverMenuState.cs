@@ -1,0 +1,32 @@
+using UnityEngine;
+using GalneLor.StatesSystem;
+using GalneLor.Patterns;
+
+
+    public class GameOverMenuState : DefaultState<MenusController>
+    {
+		
+        public GameOverMenuState()
+        {
+
+        }
+
+        public override void Start()
+        {
+			// OnSkip is added here and removed in End, so entering again never stacks a second
+			// handler.
+			_context.GameOverPanel.Show();
+			_context.GameOverPanel.OnSkip += SkipWarning;
+		}
+
+        public override void End()
+        {
+			_context.GameOverPanel.Hide();
+			_context.GameOverPanel.OnSkip -= SkipWarning;
+	    }
+
+		void SkipWarning()
+		{
+			LazySingleton<MainController>.Instance.NavigateToMainMenu(true);
+		}
+    }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Generic string table.
+/// </summary>
+public class StringDB : GameData<StringDB, StringData>
+{
+}
