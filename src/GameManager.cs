@@ -130,11 +130,12 @@ public class GameManager : Singleton<GameManager>
             case ActionType.ArrestSuspect:
 
                 // Arrests only work in player-controlled districts and only on suspects between
-                // Localized and Captured; success chance equals the district influence.
+                // Localized and Captured; success chance equals the district influence. A warrant
+                // with no suspect arrests nobody.
                 if (_currentGame.districts[(int)action.district].currentInfuence >= 0.6f)
                 {
                     SuspectState suspect = GetSuspect(action.suspect);
-                    if (suspect.status >= SuspectGameStatus.Localized && suspect.status < SuspectGameStatus.Captured)
+                    if (suspect != null && suspect.status >= SuspectGameStatus.Localized && suspect.status < SuspectGameStatus.Captured)
                     {
                         bool result = RandomHelper.ProbabilityCheckWithRoll(_currentGame.districts[(int)action.district].currentInfuence);
                         if (result)
@@ -286,7 +287,7 @@ public class GameManager : Singleton<GameManager>
         int totalFamilyNames = FamilyNamesDB.GetDataRowsCount();
 
         SuspectGender gender = RandomHelper.RandomEnumValue<SuspectGender>();
-        string firstName = gender == SuspectGender.Men ? MaleNamesDB.GetRowData(UnityEngine.Random.Range(0, totalMaleNames)).stringValue : FemaleNamesDB.GetRowData(UnityEngine.Random.Range(0, totalFemaleNames)).stringValue;
+        string firstName = gender == SuspectGender.Male ? MaleNamesDB.GetRowData(UnityEngine.Random.Range(0, totalMaleNames)).stringValue : FemaleNamesDB.GetRowData(UnityEngine.Random.Range(0, totalFemaleNames)).stringValue;
         string lastName = FamilyNamesDB.GetRowData(UnityEngine.Random.Range(0, totalFamilyNames)).stringValue;
 
         ActionState actionGenerated = new ActionState

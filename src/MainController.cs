@@ -1,7 +1,6 @@
 using UnityEngine;
 using GalneLor.StatesSystem;
 using GalneLor.Patterns;
-using GalneLor.Helpers.ExtensionMethods;
 using GalneLor.Helpers;
 
 /// <summary>

@@ -8,7 +8,7 @@ public class PlayMainState : DefaultState<MainController>
     private SequentialStateMachine<PlayMainState> _turnStateMachine;
 
     /// <summary>
-    /// Each entry rebuilds the turn machine and subscribes to district selection; End unsubscribes
+    /// Each entry rebuilds the turn machine and subscribes to district and suspect selection; End unsubscribes
     /// to avoid duplicate handlers after a pause.
     /// </summary>
     public override void Start()
@@ -17,6 +17,7 @@ public class PlayMainState : DefaultState<MainController>
         GameManager.Instance.Map.Show();
         GameManager.Instance.Map.MapInputSystem.enabled = true;
         GameManager.Instance.Map.OnDistrictSelected += OnDistricSelected;
+        Singleton<MenusController>.Instance.FoldersPanel.OnSuspectSelected += OnSuspectSelected;
         TimeHelper.isPaused = false;
 
         // Iniciar máquina de estado para el control del jugador
@@ -32,6 +33,7 @@ public class PlayMainState : DefaultState<MainController>
         GameManager.Instance.Map.SelectedDistrictButton = null;
         GameManager.Instance.Map.MapInputSystem.enabled = false;
         GameManager.Instance.Map.OnDistrictSelected -= OnDistricSelected;
+        Singleton<MenusController>.Instance.FoldersPanel.OnSuspectSelected -= OnSuspectSelected;
     }
 
     public override void Update(float deltaTime)

@@ -92,7 +92,7 @@ public class SuspectPortraitUI : MonoBehaviour
             this._GenderRoot[0].SetActive(false);
             this._GenderRoot[1].SetActive(false);
         }
-        else if (suspect.gender == SuspectGenderType.Man)
+        else if (suspect.gender == SuspectGender.Male)
         {
             SetManSuspect(suspect);
         }

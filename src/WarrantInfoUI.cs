@@ -95,7 +95,7 @@ public class WarrantInfoUI : ShowHideUI {
 
                 // Only suspects at status Unknown or higher whose name is known are offered; the
                 // row order matches _dropdownSuspectIndex.
-                if (suspect.status >= SuspectStatus.Unknown  && suspect.IsKnown(SuspectCluesKnownType.Name))
+                if (suspect.status >= SuspectGameStatus.Unknown  && suspect.IsKnown(SuspectCluesKnownType.Name))
                 {
                     suspects.Add(suspect.GetFullName());
                     _dropdownSuspectIndex.Add(i);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Turn report panel.
+/// </summary>
+public class ReportPanelUI : ShowHideUI
+{
+}
