@@ -145,6 +145,7 @@ public class JobTests
     public void FinishingATurnMovesTheRebelsResolvesAdvancesTheDateRecoloursAndSaves()
     {
         TestGame.NewGame();
+        GameManager.Instance.GetDistrictSuspects(DistrictIndex.WYL).ToList().ForEach(s => s.district = DistrictIndex.UPT);
         TestGame.Run("click WYL", "click WarrantButton", "click Repression");
         string before = Player.Look();
         TestGame.Run("click FinishTurnButton", "wait 1");

@@ -15,7 +15,8 @@ public class GameObjectPool<T> : Pool<T> where T : Component
     {
         _initMethod = element => element.gameObject.SetActive(false);
         _availablePred = element => !element.gameObject.activeSelf;
-        _holdMethod = element => element.gameObject.SetActive(true);
+        // Under STATIC an exhausted pool holds null.
+        _holdMethod = element => { if (element != null) element.gameObject.SetActive(true); };
         _releaseMethod = element => element.gameObject.SetActive(false);
     }
 
