@@ -79,17 +79,16 @@ public class JobTests
     public void DistrictFolderListsItsSuspectsAndOpensTheirFolder()
     {
         TestGame.NewGame();
+        SuspectState first = GameManager.Instance.GetSuspect(0);
+        first.district = DistrictIndex.HFD;
+        first.SetKnown(SuspectCluesKnownType.Name);
         TestGame.Run("click HFD");
         string screen = Player.Look();
         Assert.Contains("Name \"HFD\"", screen);
         Assert.Contains("Controller \"Government\"", screen);
         Assert.Contains("Suspects \"Suspects " + GameManager.Instance.GetDistrictSuspectsCount(DistrictIndex.HFD) + "\"", screen);
         Assert.Contains("\"Workers\" tooltip \"Factory and dock workers.\"", screen);
-
-        SuspectState first = GameManager.Instance.GetDistrictSuspects(DistrictIndex.HFD).FirstOrDefault();
-        if (first == null) return;
-        first.SetKnown(SuspectCluesKnownType.Name);
-        TestGame.Run("click WYL", "click HFD", "click SuspectList/PoolItem 0");
+        TestGame.Run("click SuspectList/PoolItem 0");
         Assert.True(TestGame.Shows("SuspectFolder"));
         Assert.False(TestGame.Shows("DistrictFolder"));
         Assert.Contains("Name \"" + first.GetFullName() + "\"", Player.Look());

@@ -7,21 +7,16 @@ namespace GalneLor.Patterns
 /// </summary>
 public class LazySingleton<T> : MonoBehaviour where T : MonoBehaviour
 {
-    private static T _instance;
-
     public static T Instance
     {
         get
         {
-            if (_instance == null)
+            T instance = Singleton<T>.Instance;
+            if (instance == null)
             {
-                _instance = FindObjectOfType<T>();
-                if (_instance == null)
-                {
-                    _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                }
+                instance = new GameObject(typeof(T).Name).AddComponent<T>();
             }
-            return _instance;
+            return instance;
         }
     }
 }
