@@ -69,8 +69,10 @@ public class ApplicationState
         GalneLor.Helpers.SerializationHelper<ApplicationState>.Save(_instance);
     }
 
-    [OnDeserialized]
+    [OnDeserializing]
     private void SetValuesOnDeserialized(StreamingContext context)
     {
+        // Runs before the saved fields are read, so a save without the tutorial field keeps true.
+        _tutorial = true;
     }
 }

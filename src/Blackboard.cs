@@ -15,9 +15,10 @@ public class Blackboard : LazySingleton<Blackboard>
     #region Methods
     void Awake()
     {
-        // Applies stored volumes at startup without checking the enabled flags.
-        SoundManager.SetVolumeMusic(ApplicationState.Current.MusicVolume);
-        SoundManager.SetVolumeSFX(ApplicationState.Current.SoundVolume);
+        // Applies stored volumes at startup; a disabled channel starts muted, as SetMusicState and
+        // SetSFXState leave it.
+        SoundManager.SetVolumeMusic(ApplicationState.Current.IsMusicEnabled ? ApplicationState.Current.MusicVolume : 0f);
+        SoundManager.SetVolumeSFX(ApplicationState.Current.IsSoundEnabled ? ApplicationState.Current.SoundVolume : 0f);
 
         // Add input system
         var go = new GameObject("EventSystem");

@@ -177,7 +177,7 @@ public class SimpleScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandle
             // the nearest one.
             elementIndexToSnap = forcedElementIndexToSnap;
 
-            if (distances[elementIndexToSnap] < minDistance) {
+            if (distances[elementIndexToSnap] <= minDistance) {
                 forcedElementIndexToSnap = -1;
             }
         }

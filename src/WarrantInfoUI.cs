@@ -36,6 +36,8 @@ public class WarrantInfoUI : ShowHideUI {
     private ActionState _currentAction;
     // idx of suspect in dropdown, to the idx in global context
     private List<int> _dropdownSuspectIndex;
+    // idx of district in dropdown, to its district
+    private List<DistrictIndex> _dropdownDistrictIndex;
 
     protected override void Awake() {
         base.Awake();
@@ -61,12 +63,14 @@ public class WarrantInfoUI : ShowHideUI {
         {
             int districtCount = GameData<DistrictDB, DistrictData>.Load("DistrictDB").GetDataRowsCount();
             List<string> districts = new List<string>(districtCount);
+            _dropdownDistrictIndex = new List<DistrictIndex>(districtCount);
 
             if (isAdvanced)
             {
                 foreach (DistrictIndex districtIdx in GameManager.Instance.GetAvailableDistrictForAdvancedFactionActions(FactionIndex.Player))
                 {
                     districts.Add(GameData<DistrictDB, DistrictData>.Load("DistrictDB").GetRowData(districtIdx).name);
+                    _dropdownDistrictIndex.Add(districtIdx);
                 }
             } 
             else
@@ -74,6 +78,7 @@ public class WarrantInfoUI : ShowHideUI {
                 for (int i = 0; i < districtCount; ++i)
                 {
                     districts.Add(GameData<DistrictDB, DistrictData>.Load("DistrictDB").GetRowData(i).name);
+                    _dropdownDistrictIndex.Add((DistrictIndex)i);
                 }
             }
 
@@ -129,9 +134,9 @@ public class WarrantInfoUI : ShowHideUI {
             // Influence actions may target any district; all other actions only the districts
             // available for advanced player actions.
             RefreshDistrictsList(action.action != ActionType.IncrementInfluence);
-            // The district enum value is used directly as the dropdown row, which lines up with
-            // the full district list but not necessarily with the shorter advanced list.
-            _districtDropdown.value = (int)action.district;
+            // The action's district is mapped to its row in either list; a district missing from
+            // the advanced list gives -1, which the dropdown clamps to its first row.
+            _districtDropdown.value = _dropdownDistrictIndex.IndexOf(action.district);
             _districtDropdown.interactable = isEditable && _districtDropdown.options.Count > 0;
         }
         if (_officerName != null) { _officerName.text = action.officerName; }
@@ -170,7 +175,7 @@ public class WarrantInfoUI : ShowHideUI {
     }
 
     private void OnDistrictSelected(int dropdownIndex) {
-        _currentAction.district = (DistrictIndex)dropdownIndex;
+        _currentAction.district = _dropdownDistrictIndex[dropdownIndex];
     }
     private void OnSuspectSelected(int dropdownIndex) {
         // Dropdown rows are only the filtered suspects, so the row is translated to the global

@@ -39,10 +39,10 @@ public class WarrantListEntryUI : MonoBehaviour
     }
 
     public void SetAction(ActionState action) {
-        _currentAction = action;
         // Assigning an action resets the toggle, so a reused entry does not start selected; this
-        // raises OnDeselect if it was on.
+        // raises OnDeselect for the entry's previous action if it was on.
         _toggle.isOn = false;
+        _currentAction = action;
     }
     public ActionState GetAction() { return _currentAction; }
     public void ForceSelection() {

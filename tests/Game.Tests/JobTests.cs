@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GalneLor.Patterns;
 using UnityEngine;
 using UnityEngine.UI;
@@ -119,9 +120,12 @@ public class JobTests
         SuspectState suspect = GameManager.Instance.GetSuspect(5);
         suspect.SetKnown(SuspectCluesKnownType.All);
         suspect.status = SuspectGameStatus.Localized;
-        TestGame.Run("click CHONP", "click WarrantButton", "click Capture", "choose Districts 3", "click Sign", "click Seal", "wait 0.5");
+        ((GameState)TestGame.Field(GameManager.Instance, "_currentGame")).districts[(int)DistrictIndex.OKS].currentInfuence = 0.1f;
+        TestGame.Run("click WMR", "click WarrantButton", "click Capture");
+        Assert.Contains("Districts [CHONP | WYL | WMR | UTT | NAL | HFD | HIGHTOWER | UPT | CLAYTON] value 2", Player.Look());
+        TestGame.Run("choose Districts 3", "click Sign", "click Seal", "wait 0.5");
         ActionState warrant = GameManager.Instance.GetFactionTurnActions(FactionIndex.Player, 0).Single();
-        Assert.Equal(DistrictIndex.WMR, warrant.district);
+        Assert.Equal(DistrictIndex.UTT, warrant.district);
         Assert.Equal(5, warrant.suspect);
         Assert.True(warrant.isSigned && warrant.isSealed);
         string card = Player.Look();
@@ -138,6 +142,10 @@ public class JobTests
         TestGame.Run("click WarrantList/PoolItem 0", "click Delete");
         Assert.Empty(GameManager.Instance.GetFactionTurnActions(FactionIndex.Player, 0));
         Assert.False(TestGame.Shows("Court"));
+
+        TestGame.Run("click WarrantButton", "click Repression", "click WarrantButton", "click Propaganda", "click WarrantButton", "click Investigate",
+            "click WarrantList/PoolItem 0", "click WarrantList/PoolItem 0/Delete", "click WarrantButton", "click Capture");
+        Assert.Equal(new[] { "Court \"Capture warrant\"" }, Player.Look().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Court")));
     }
 
     [Fact]
@@ -239,6 +247,8 @@ public class JobTests
         TestGame.ForgetOptions();
         TestGame.Start();
         TestGame.ToMainMenu();
+        Assert.Equal(0f, typeof(SoundManager).GetField("_volumeMusic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+        Assert.Equal(0.25f, typeof(SoundManager).GetField("_volumeSFX", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         TestGame.Run("click Options");
         string options = Player.Look();
         Assert.Contains("Sound [on]", options);

@@ -40,6 +40,14 @@ public class LibraryTests
         public void Next() { _machine.ChangeState(); }
     }
 
+    public class Sequenced : SequentialState<List<string>>
+    {
+        public override void Start() { _context.Add("sequenced start"); }
+        public override void End() { _context.Add("sequenced end"); }
+        public override void Update(float deltaTime) { }
+        public override void Reason() { }
+    }
+
     public class D : DynamicState<List<string>>
     {
         public override void Start() { _context.Add("D start"); }
@@ -55,9 +63,10 @@ public class LibraryTests
 
     public class DynamicGo : DynamicStateTransition<List<string>>
     {
+        public bool open = true;
         public override void Start() { _context.Add("transition"); }
         public override void End() { }
-        public override bool Condition() { return true; }
+        public override bool Condition() { return open; }
     }
 
     #endregion
@@ -90,6 +99,20 @@ public class LibraryTests
         machine.CheckTransitions();
         machine.Update(0f);
         Assert.Equal(new[] { "B end", "transition", "A start" }, log.GetRange(3, 3));
+
+        // A transition to the current state, or to a state never added, leaves later checks free.
+        machine.AddGlobalTransition(new Go { open = true }, typeof(A));
+        machine.CheckTransitions();
+        machine.Update(0f);
+        Go nowhere = new Go { open = true };
+        machine.AddTransition(nowhere, typeof(A), typeof(C));
+        machine.CheckTransitions();
+        machine.Update(0f);
+        nowhere.open = false;
+        machine.AddTransition(new Go { open = true }, typeof(A), typeof(B));
+        machine.CheckTransitions();
+        machine.Update(0f);
+        Assert.Equal(new[] { "A end", "transition", "B start" }, log.GetRange(6, 3));
     }
 
     [Fact]
@@ -100,7 +123,7 @@ public class LibraryTests
         Step first = new Step { name = "1" };
         machine.AddState(first);
         machine.AddState(new Step { name = "2" });
-        machine.InsertStateAt(9, new EmptySequentialState<List<string>>());
+        machine.InsertStateAt(9, new Sequenced());
         machine.Update(0f);
         Assert.Empty(log);
 
@@ -115,7 +138,7 @@ public class LibraryTests
         first.Next();
         machine.Update(0f);
         machine.Update(0f);
-        Assert.Equal(new[] { "1 start", "1 end", "2 start", "2 end", "1 start" }, log);
+        Assert.Equal(new[] { "1 start", "1 end", "2 start", "2 end", "sequenced start", "sequenced end", "1 start" }, log);
     }
 
     [Fact]
@@ -136,6 +159,19 @@ public class LibraryTests
         machine.ChangeState(typeof(D).ToString());
         machine.Update(0f);
         Assert.Equal("D start", log[log.Count - 1]);
+
+        // A transition to the current state, or to a name never added, leaves later checks free.
+        machine.ChangeState("E");
+        machine.Update(0f);
+        DynamicGo nowhere = new DynamicGo();
+        machine.AddTransition(nowhere, "E", "nowhere");
+        machine.AddTransition(new DynamicGo(), "E", typeof(D).ToString());
+        machine.CheckTransitions();
+        machine.Update(0f);
+        nowhere.open = false;
+        machine.CheckTransitions();
+        machine.Update(0f);
+        Assert.Equal(new[] { "E start", "D end", "transition", "D start" }, log.GetRange(log.Count - 4, 4));
     }
 
     [Fact]

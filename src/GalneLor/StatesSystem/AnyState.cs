@@ -3,7 +3,7 @@ using UnityEngine;
 namespace GalneLor.StatesSystem {
 /// <summary>
 /// Optional base for IState states that need the machine and context. SequentialStateMachine calls
-/// SetMachine only for states deriving from this class.
+/// SetMachine only for states deriving from this class or from SequentialState.
 /// </summary>
 public class AnyState<TContext> : IState<TContext> {
 	#region Protected Attributes

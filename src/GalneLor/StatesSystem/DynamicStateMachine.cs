@@ -78,12 +78,13 @@ public class DynamicStateMachine<TContext> {
 
 			bool sourceStateMatches = false;
 			// The first matching transition in registration order wins, so AddTransition order
-			// sets priority.
+			// sets priority. A transition to the current state is skipped, as Update would never
+			// take it.
 			for (int i=0; i<_transitionsList.Count; ++i) {
 				Transition transition = _transitionsList[i];
 
 				sourceStateMatches = transition.sourceStateType == null || _currentStateType == transition.sourceStateType;
-				if (sourceStateMatches && transition.transitionState.Condition()) {
+				if (sourceStateMatches && transition.targetStateType != _currentStateType && transition.transitionState.Condition()) {
 					_newStateType = transition.targetStateType;
 					_currentTransitionIdx = i;
 					break;
@@ -115,8 +116,10 @@ public class DynamicStateMachine<TContext> {
 				_currentState = newState;
 				_currentTransitionIdx = -1;
 			} else {
-				// An unregistered name cancels the change, and the current state keeps running.
+				// An unregistered name cancels the change and its transition, and the current state
+				// keeps running.
 				_newStateType = _currentStateType;
+				_currentTransitionIdx = -1;
 			}
 		}
 		// Update then Reason run every frame, including the frame a state starts.

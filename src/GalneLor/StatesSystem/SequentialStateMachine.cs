@@ -37,6 +37,10 @@ public class SequentialStateMachine<TContext> : IStateMachine<TContext> {
 		if (anyState != null) {
 			anyState.SetMachine(this, this._context);
 		}
+		SequentialState<TContext> sequentialState = state as SequentialState<TContext>;
+		if (sequentialState != null) {
+			sequentialState.SetMachine(this, this._context);
+		}
 	}
 
 	public void InsertStateAt(int index, IState<TContext> state) {
@@ -49,6 +53,10 @@ public class SequentialStateMachine<TContext> : IStateMachine<TContext> {
 		AnyState<TContext> anyState = state as AnyState<TContext>;
 		if (anyState != null) {
 			anyState.SetMachine(this, this._context);
+		}
+		SequentialState<TContext> sequentialState = state as SequentialState<TContext>;
+		if (sequentialState != null) {
+			sequentialState.SetMachine(this, this._context);
 		}
 	}
 

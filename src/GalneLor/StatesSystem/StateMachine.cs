@@ -102,12 +102,13 @@ public class StateMachine<TContext> {
 			
 			bool sourceStateMatches = false;
 			// The first matching transition in registration order wins, so AddTransition order
-			// sets priority.
+			// sets priority. A transition to the current state is skipped, as Update would never
+			// take it.
 			for (int i=0; i<_transitionsList.Count; ++i) {
 				Transition transition = _transitionsList[i];
 
 				sourceStateMatches = transition.sourceStateType == null || _currentStateType == transition.sourceStateType;
-				if (sourceStateMatches && transition.transitionState.Condition()) {
+				if (sourceStateMatches && transition.targetStateType != _currentStateType && transition.transitionState.Condition()) {
 					_newStateType = transition.targetStateType;
 					_currentTransitionIdx = i;
 					break;
@@ -139,8 +140,10 @@ public class StateMachine<TContext> {
 				_currentState = newState;
 				_currentTransitionIdx = -1;
 			} else {
-				// An unregistered type cancels the change, and the current state keeps running.
+				// An unregistered type cancels the change and its transition, and the current state
+				// keeps running.
 				_newStateType = _currentStateType;
+				_currentTransitionIdx = -1;
 			}
 		}
 		// Update then Reason run every frame, including the frame a state starts.
