@@ -16,16 +16,16 @@ using GalneLor.Patterns;
 			// OnSkip is added here and removed in End, so entering again never stacks a second
 			// handler.
 			_context.GameOverPanel.Show();
-			_context.GameOverPanel.OnSkip += SkipWarning;
+			_context.GameOverPanel.OnSkip += SkipGameOver;
 		}
 
         public override void End()
         {
 			_context.GameOverPanel.Hide();
-			_context.GameOverPanel.OnSkip -= SkipWarning;
+			_context.GameOverPanel.OnSkip -= SkipGameOver;
 	    }
 
-		void SkipWarning()
+		void SkipGameOver()
 		{
 			LazySingleton<MainController>.Instance.NavigateToMainMenu(true);
 		}

@@ -12,7 +12,7 @@ public class WarrantListUI : ShowHideUI
     [SerializeField]
     private GameObject _prefabElementUI;
 
-    private GameObjectPool<WarrantListEntryUI> _imagesPool;
+    private GameObjectPool<WarrantListEntryUI> _entriesPool;
 
     protected override void Awake()
     {
@@ -22,29 +22,28 @@ public class WarrantListUI : ShowHideUI
 
     private void EnsureCleanPool()
     {
-        if (_imagesPool == null)
+        if (_entriesPool == null)
         {
-            _imagesPool = new GameObjectPool<WarrantListEntryUI>(_prefabElementUI,
+            _entriesPool = new GameObjectPool<WarrantListEntryUI>(_prefabElementUI,
                                                                            Pool<WarrantListEntryUI>.PolicyType.LAZY,
                                                                            transform);
             // Handlers are attached when an entry is taken from the pool and detached on release,
             // so a reused entry never carries duplicate subscriptions.
-            _imagesPool.OnHold += entry => {
+            _entriesPool.OnHold += entry => {
                 entry.OnSelect += OnSelectWarrant;
                 entry.OnDeselect += OnDeselectWarrant;
                 entry.OnDelete += OnDeleteWarrant;
             };
-            _imagesPool.OnRelease += entry => {
+            _entriesPool.OnRelease += entry => {
                 entry.OnSelect -= OnSelectWarrant;
                 entry.OnDeselect -= OnDeselectWarrant;
                 entry.OnDelete -= OnDeleteWarrant;
             };
             
             // Six entries are created up front; the lazy policy covers any extra warrants.
-            int maxCharacters = 6;
-            _imagesPool.InitializePool(maxCharacters);
+            _entriesPool.InitializePool(6);
         }
-        else { _imagesPool.ReleaseAll(); }
+        else { _entriesPool.ReleaseAll(); }
     }
 
     private void EnsureCleanPool<T>(ref GameObjectPool<T> pool, GameObject prefabElement) where T : Component
@@ -52,9 +51,7 @@ public class WarrantListUI : ShowHideUI
         if (pool == null)
         {
             pool = new GameObjectPool<T>(prefabElement, Pool<T>.PolicyType.LAZY, transform);
-
-            int maxInstances = 2;
-            pool.InitializePool(maxInstances);
+            pool.InitializePool(2);
         } 
         else
         { 
@@ -71,7 +68,7 @@ public class WarrantListUI : ShowHideUI
             foreach (ActionState warrant in warrants) {
                 // Only the player's own warrants are listed.
                 if (warrant.faction == FactionIndex.Player) {
-                    WarrantListEntryUI entry = _imagesPool.GetAvailable();
+                    WarrantListEntryUI entry = _entriesPool.GetAvailable();
                     entry.SetAction(warrant);
                 }
             }
@@ -79,7 +76,7 @@ public class WarrantListUI : ShowHideUI
     }
     public void SetWarrantSelected(ActionState action)
     {
-        foreach (WarrantListEntryUI entry in _imagesPool.GetActiveElements()) {
+        foreach (WarrantListEntryUI entry in _entriesPool.GetActiveElements()) {
             // Matching is by equality with ActionState, and only the first match is changed.
             if (entry.GetAction() == action) {
                 entry.ForceSelection();
@@ -89,7 +86,7 @@ public class WarrantListUI : ShowHideUI
     }
     public void SetWarrantDeselect(ActionState action)
     {
-        foreach (WarrantListEntryUI entry in _imagesPool.GetActiveElements()) {
+        foreach (WarrantListEntryUI entry in _entriesPool.GetActiveElements()) {
             if (entry.GetAction() == action) {
                 entry.ForceDeselection();
                 break;
@@ -98,7 +95,7 @@ public class WarrantListUI : ShowHideUI
     }
     public void DeselectAllWarrants()
     {
-        foreach (WarrantListEntryUI entry in _imagesPool.GetActiveElements()) {
+        foreach (WarrantListEntryUI entry in _entriesPool.GetActiveElements()) {
             entry.ForceDeselection();
         }
     }
@@ -114,6 +111,6 @@ public class WarrantListUI : ShowHideUI
         // pool, while the entry still holds its action.
         OnDeselectWarrant(entry);
         GameManager.Instance.RemoveTurnAction(entry.GetAction());
-        _imagesPool.Release(entry);
+        _entriesPool.Release(entry);
     }
 }

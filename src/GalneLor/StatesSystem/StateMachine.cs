@@ -67,15 +67,13 @@ public class StateMachine<TContext> {
 	}
 
 	public bool AllowStateChange<TState>() where TState : State<TContext> {
-		Type typeofState = typeof(TState);
 		// Only refuses a target equal to the pending one. With nothing pending, that is the
 		// current state. While a change is pending, a different target overwrites it.
-		return this._newStateType != typeofState; // Avoid reentrance
+		return this._newStateType != typeof(TState); // Avoid reentrance
 	}
 
-	public bool AllowStateChange(State<TContext> stateName) {
-		Type typeofState = stateName.GetType();
-		return this._newStateType != typeofState; // Avoid reentrance
+	public bool AllowStateChange(State<TContext> state) {
+		return this._newStateType != state.GetType(); // Avoid reentrance
 	}
 
 	public void ChangeState<TState>() where TState : State<TContext> {
@@ -86,11 +84,11 @@ public class StateMachine<TContext> {
 		}
 	}
 
-	public void ChangeState(State<TContext> stateName) {
-		if (!AllowStateChange(stateName)) {
+	public void ChangeState(State<TContext> state) {
+		if (!AllowStateChange(state)) {
 			Debug.LogWarning("State change ignored. Cannot change to same state or change is in process");
 		} else {
-			this._newStateType = stateName.GetType();
+			this._newStateType = state.GetType();
 		}
 	}
 
