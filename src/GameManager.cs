@@ -422,8 +422,7 @@ public class GameManager : Singleton<GameManager>
     public int GetSuspectIndex(SuspectState suspect)
     {
         // Matches by reference, returning -1 when the suspect is not in the list.
-        int index = _currentGame.suspects.FindLastIndex(s => s == suspect);
-        return index;
+        return _currentGame.suspects.FindLastIndex(s => s == suspect);
     }
 
 
@@ -525,13 +524,13 @@ public class GameManager : Singleton<GameManager>
                     {
                         case ActionType.IncrementInfluence:
                             Gizmos.color = Color.red;
-                            Gizmos.DrawCube(Map.GetDistrictWorldPosition(action.district) + Vector3.right * ((float)districtActionCount[(int)action.district] * 0.1f), Vector3.one * 0.5f);
+                            Gizmos.DrawCube(Map.GetDistrictWorldPosition(action.district) + Vector3.right * (districtActionCount[(int)action.district] * 0.1f), Vector3.one * 0.5f);
                             break;
 
                         case ActionType.MoveToDistrict:
                             Gizmos.color = Color.magenta;
                             Vector3 source = Map.GetDistrictWorldPosition(_currentGame.suspects[action.suspect].district);
-                            Vector3 target = Map.GetDistrictWorldPosition(action.district) + Vector3.right * ((float)districtActionCount[(int)action.district] * 0.1f);
+                            Vector3 target = Map.GetDistrictWorldPosition(action.district) + Vector3.right * (districtActionCount[(int)action.district] * 0.1f);
 
                             Gizmos.DrawLine(source, target);
                             Gizmos.DrawCube(target, Vector3.one * 0.25f);
@@ -539,12 +538,12 @@ public class GameManager : Singleton<GameManager>
 
                         case ActionType.AssaultDistrictPrison:
                             Gizmos.color = Color.black;
-                            Gizmos.DrawCube(Map.GetDistrictWorldPosition(action.district) + Vector3.right * ((float)districtActionCount[(int)action.district] * 0.1f), Vector3.one * 0.5f);
+                            Gizmos.DrawCube(Map.GetDistrictWorldPosition(action.district) + Vector3.right * (districtActionCount[(int)action.district] * 0.1f), Vector3.one * 0.5f);
                             break;
 
                         case ActionType.FleeFromDistrict:
                             Gizmos.color = Color.cyan;
-                            Gizmos.DrawCube(Map.GetDistrictWorldPosition(action.district) + Vector3.right * ((float)districtActionCount[(int)action.district] * 0.1f), Vector3.one * 0.5f);
+                            Gizmos.DrawCube(Map.GetDistrictWorldPosition(action.district) + Vector3.right * (districtActionCount[(int)action.district] * 0.1f), Vector3.one * 0.5f);
                             break;
                     }
 

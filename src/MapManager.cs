@@ -307,19 +307,17 @@ public class MapManager : ShowHideUI
 		while (Q.Count > 0)
 		{
             float min = Mathf.Infinity;
-            Region uRegion = null;
+            Region u = null;
 			foreach (Region d in Q)
             {
                 // Strict less-than keeps the earliest district in graph order among equal costs.
                 if (dist[d] < min)
                 {
                     min = dist[d];
-                    uRegion = d;
+                    u = d;
                 }
             }
 
-		    Region u = uRegion;
-			
 			Q.Remove(u);
 
 			// A node taken from Q already has its final cost, so the route can be returned at

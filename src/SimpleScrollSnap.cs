@@ -284,9 +284,7 @@ public class SimpleScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandle
                 break;
         }
 
-        Vector2 newPosition = new Vector2(newX, newY);
-
-        scrollPanel.anchoredPosition = newPosition;
+        scrollPanel.anchoredPosition = new Vector2(newX, newY);
     }
 
     /// <summary>

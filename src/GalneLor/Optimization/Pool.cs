@@ -126,7 +126,7 @@ public class Pool<T> where T : Component
         }
         else
         {
-            usedObject =  (GameObject)GameObject.Instantiate(_cloneObject);
+            usedObject = GameObject.Instantiate(_cloneObject);
             usedObject.name = "PoolItem " + _pooledElements.Count;
             usedElement = usedObject.GetComponent<T>();
         }

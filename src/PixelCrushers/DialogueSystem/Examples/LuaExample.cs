@@ -13,7 +13,7 @@ namespace PixelCrushers.DialogueSystem.Examples {
 		}
 
 		public static float sqrt(float x) {
-			return (float) Mathf.Sqrt(x);
+			return Mathf.Sqrt(x);
 		}
 
 	}
