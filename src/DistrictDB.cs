@@ -4,12 +4,12 @@ using GalneLor;
 public class DistrictDB : IndexedGameData<DistrictDB, DistrictData, DistrictIndex>
 {
     /// <summary>
-    /// Always reports 10 regardless of rows loaded; AIAgent and GameState size their district lists
-    /// from it.
+    /// Always reports DistrictIndex.MAX_COUNT (10) regardless of rows loaded; AIAgent and GameState
+    /// size their district lists from it.
     /// </summary>
     public int GetDataRowsCount()
     {
-        return 10;
+        return (int)DistrictIndex.MAX_COUNT;
     }
 
     /// <summary>
